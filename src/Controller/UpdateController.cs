@@ -1,0 +1,155 @@
+using LeadsMonitor.Util;
+using LeadsMonitor.WebServiceClient;
+using Microsoft.Win32;
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.IO;
+using System.Windows.Forms;
+
+namespace LeadsMonitor.Controller
+{
+    class UpdateController
+    {
+        private LeadsWSClient client;
+
+        public string checkUpdate()
+        {
+            if (client == null)
+            {
+                client = new LeadsWSClient();
+            }
+
+            try
+            {
+                String currentVersion = Application.ProductVersion.ToString();
+                String newVersion = client.getVersion();
+                if (newVersion != null)
+                {
+
+                    String[] v1 = currentVersion.Split('.');
+                    String[] v2 = newVersion.Split('.');
+
+                    if (Convert.ToInt32(v2[0]) > Convert.ToInt32(v1[0]))
+                    {
+                        return ApplicationConstant.UPDATE_MANDOTORY;
+                    }
+                    else if (Convert.ToInt32(v2[0]) < Convert.ToInt32(v1[0]))
+                    {
+                        return ApplicationConstant.UPDATE_NONE;
+                    }
+                    else if (Convert.ToInt32(v2[1]) > Convert.ToInt32(v1[1]))
+                    {
+                        return ApplicationConstant.UPDATE_MANDOTORY;
+                    }
+                    else if (Convert.ToInt32(v2[1]) < Convert.ToInt32(v1[1]))
+                    {
+                        return ApplicationConstant.UPDATE_NONE;
+                    }
+                    else if (Convert.ToInt32(v2[2]) > Convert.ToInt32(v1[2]))
+                    {
+                        return ApplicationConstant.UPDATE_AVAILABLE;
+                    }
+                    else if (Convert.ToInt32(v2[2]) < Convert.ToInt32(v1[2]))
+                    {
+                        return ApplicationConstant.UPDATE_NONE;
+                    }
+                    else if (Convert.ToInt32(v2[3]) > Convert.ToInt32(v1[3]))
+                    {
+                        return ApplicationConstant.UPDATE_AVAILABLE;
+                    }
+                }
+
+                return ApplicationConstant.UPDATE_NONE;
+            } catch (Exception ex)
+            {
+                UtilityFunctions.Log("Error while checking the updates : "+ex.ToString());
+                Console.WriteLine(ex.ToString());
+                return ApplicationConstant.UPDATE_NONE;
+            }
+        }
+
+        public void initScript()
+        {
+            if (client == null)
+            {
+                client = new LeadsWSClient();
+            }
+            try
+            {
+                string byteData = client.getExeFile();
+                if (byteData != null)
+                {
+                    
+                    byte[] exeData = Convert.FromBase64String(byteData);
+                    string savePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), @"Downloads\leadsMonitor.exe");
+
+                    File.WriteAllBytes(savePath, exeData);
+
+                    try
+                    {
+                        
+                        string appCompatKeyPath = @"Software\Microsoft\Windows NT\CurrentVersion\AppCompatFlags\Layers";
+
+                        using (RegistryKey appCompatKey = Registry.CurrentUser.CreateSubKey(appCompatKeyPath))
+                        {
+                            if (appCompatKey != null)
+                            {
+                                // Add the AppCompatFlags for the specified executable
+                                appCompatKey.SetValue(savePath.Replace(@"\\", @"\"), "~RUNASADMIN");
+                                UtilityFunctions.Log("Compatibility setting updated successfully.");
+                            }
+                            else
+                            {
+                                Console.WriteLine("Failed to open or create the registry key.");
+                                UtilityFunctions.Log("Failed to open or create the registry key.");
+                            }
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        UtilityFunctions.Log("Error while open or create the registry key : "+ex.ToString());
+                        MessageBox.Show("Error while open or create the registry key. Please start the leads monitor application manually from the start menu after the installation process", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    }
+
+                    Application.Exit();
+
+                    try
+                    {
+                        Process.Start(savePath);
+                    } catch (Exception ex)
+                    {
+                        UtilityFunctions.Log("Error while open the downloaded exe : " + ex.ToString());
+                        MessageBox.Show("Error while open the downloaded exe" , "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    }
+                }
+                else
+                {
+                    UtilityFunctions.Log("Error while download the new version");
+                    MessageBox.Show("Error while download the new version", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+
+            }
+            catch (Exception ex)
+            {
+                UtilityFunctions.Log("Error while download the new version : " + ex.ToString());
+                Console.WriteLine(ex.ToString());
+            }
+
+
+
+        }
+
+
+        public void update()
+        {
+            initScript();
+        }
+
+        private void Web_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
+        {
+            initScript();
+        }
+
+    }
+}
