@@ -34,11 +34,18 @@ namespace LeadsMonitor
         public static string deviceId = "deviceId :";
         public static string processorName = "processorName :";
         public static string applicationVersion = "applicationVersion :";
+        public static string readedDataId = "readedDataId :";
+        public static string lastModified = "lastModified :";
         /// <summary>
         /// Used as a process name, so it has no path and no ".exe" suffix; it has to match the
         /// executable's name for any lookup by process name to find it.
         /// </summary>
         public static string processName = "LeadsMonitor";
+
+        /// <summary>
+        /// The first command-line argument that stops the background service instead of starting it.
+        /// </summary>
+        public static string SERVICE_STOP = "stop";
 
         /// <summary>
         /// Each file name starts with a backslash so it can be appended straight onto a folder path
@@ -49,6 +56,8 @@ namespace LeadsMonitor
         public static string configFolderPath = "\\configuration.txt";
         public static string fileUploadedDetails = "\\FileUploadedDetails.txt";
         public static string pcConfiguration = "\\PCConfiguration.txt";
+        public static string fileUploadedTempDetails = "\\FileUploadedTempDetails.txt";
+        public static string fileUploadedTimeDetails = "\\FileUploadedTimeDetails.txt";
         /// <summary>
         /// Folder name with no leading backslash, unlike the file names above, so it is joined
         /// differently from them.

@@ -461,7 +461,7 @@ namespace LeadsMonitor
             var status = textFileController.readFieldsTextFile(ApplicationConstant.uploadedStatus, ApplicationConstant.fileUploadedDetails, false);
             var date = textFileController.readFieldsTextFile(ApplicationConstant.uploadedDate, ApplicationConstant.fileUploadedDetails, false);
 
-            int selectedIndex = cmbAgency.Items.IndexOf(agency);
+            int selectedIndex = agency == null ? -1 : cmbAgency.Items.IndexOf(agency);
 
             Color color = Color.Black;
             if (status == "UPLOADED")

@@ -9,6 +9,13 @@ namespace LeadsMonitor
         [STAThread]
         static void Main(string[] args)
         {
+            // LEADS_WEB_SERVICE_URL points the program at another web service, such as a test one.
+            string webServiceURL = Environment.GetEnvironmentVariable("LEADS_WEB_SERVICE_URL");
+            if (!string.IsNullOrEmpty(webServiceURL))
+            {
+                ApplicationConstant.webServiceURL = webServiceURL.TrimEnd('/') + "/";
+            }
+
             string operationType = string.Empty;
             if (args.Length > 0)
             {

@@ -95,6 +95,26 @@ namespace LeadsMonitor.FileController
         }
 
         /// <summary>
+        /// Keeps only the latest value under its label; each call overwrites the file, which
+        /// readFieldsTextFile(label, fileName, ...) reads back.
+        /// </summary>
+        public void writeFileReadDetails(string value, string label, string fileName)
+        {
+            string textFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ApplicationConstant.configFolder) + fileName;
+            try
+            {
+                StreamWriter fileWriter = File.CreateText(textFilePath);
+                fileWriter.WriteLine(label + value);
+                fileWriter.Close();
+            }
+            catch (Exception e)
+            {
+                UtilityFunctions.Log("Error while saving the " + fileName + " file : " + e.ToString());
+                Console.WriteLine(e.ToString());
+            }
+        }
+
+        /// <summary>
         /// Written once: an existing file is never refreshed, so stale machine details persist
         /// until it is deleted.
         /// </summary>

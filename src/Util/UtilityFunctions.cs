@@ -25,6 +25,16 @@ namespace LeadsMonitor.Util
             }
             return null;
         }
+
+        /// <summary>
+        /// The Agency whose name matches, found as getAgencyORI finds the ORI; null when no entry
+        /// matches.
+        /// </summary>
+        public static Agency getAgencyObject(string agencyName)
+        {
+            string agencyORI = getAgencyORI(agencyName);
+            return agencyORI == null ? null : new Agency(agencyORI, agencyName, null, null);
+        }
         /// <summary>
         /// Returns the file split on '\n', or null if it is missing or unreadable; lines may keep a
         /// trailing '\r' for CRLF files.

@@ -1,3 +1,5 @@
+using LeadsMonitor.Util;
+
 namespace LeadsMonitor.WebServiceClient
 {
     /// <summary>
