@@ -7,7 +7,6 @@ namespace LeadsMonitor.Tests
 {
     public class FileMonitorControllerTests
     {
-        private const string Naperville = "IL0221400";
         private readonly TextFileController textFileController = new TextFileController();
 
         [Fact]
@@ -46,16 +45,16 @@ namespace LeadsMonitor.Tests
             Directory.CreateDirectory(Path.Combine(TestSupport.ConfigFolder, "uploadedFiles"));
             File.Copy(Path.Combine(folder, "sent.txt"), Path.Combine(TestSupport.ConfigFolder, "uploadedFiles", "sent.txt"));
 
-            using (WebService service = new WebService(Naperville + " GOOD-KEY"))
+            using (WebService service = new WebService(TestSupport.Naperville + " GOOD-KEY"))
             {
                 FileMonitorController monitor = new FileMonitorController(folder, "GOOD-KEY", "NAPERVILLE");
                 monitor.setRunning();
                 monitor.Start();
                 try
                 {
-                    Assert.True(TestSupport.WaitUntil(() => service.Received(Naperville, "new.txt") != null, 15));
+                    Assert.True(TestSupport.WaitUntil(() => service.Received(TestSupport.Naperville, "new.txt") != null, 15));
                     Assert.True(File.Exists(Path.Combine(TestSupport.ConfigFolder, "uploadedFiles", "new.txt")));
-                    Assert.False(TestSupport.WaitUntil(() => service.Received(Naperville, "sent.txt") != null, 4));
+                    Assert.False(TestSupport.WaitUntil(() => service.Received(TestSupport.Naperville, "sent.txt") != null, 4));
                 }
                 finally
                 {
@@ -71,7 +70,7 @@ namespace LeadsMonitor.Tests
             string folder = TestSupport.NewFolder();
             File.WriteAllText(Path.Combine(folder, "driver.txt"), "DRIVER RESPONSE");
 
-            using (WebService service = new WebService(Naperville + " OTHER-KEY"))
+            using (WebService service = new WebService(TestSupport.Naperville + " OTHER-KEY"))
             {
                 FileMonitorController monitor = new FileMonitorController(folder, "GOOD-KEY", "NAPERVILLE");
                 monitor.setRunning();
@@ -81,8 +80,8 @@ namespace LeadsMonitor.Tests
                     Assert.True(TestSupport.WaitUntil(() => textFileController.readFieldsTextFile(ApplicationConstant.uploadedStatus, ApplicationConstant.fileUploadedDetails, false) == "ERRORED", 15));
                     Assert.False(File.Exists(Path.Combine(TestSupport.ConfigFolder, "uploadedFiles", "driver.txt")));
 
-                    File.AppendAllText(service.KeysFile, "\n" + Naperville + " GOOD-KEY\n");
-                    Assert.True(TestSupport.WaitUntil(() => service.Received(Naperville, "driver.txt") != null, 15));
+                    File.AppendAllText(service.KeysFile, "\n" + TestSupport.Naperville + " GOOD-KEY\n");
+                    Assert.True(TestSupport.WaitUntil(() => service.Received(TestSupport.Naperville, "driver.txt") != null, 15));
                     Assert.True(TestSupport.WaitUntil(() => textFileController.readFieldsTextFile(ApplicationConstant.uploadedStatus, ApplicationConstant.fileUploadedDetails, false) == "UPLOADED", 5));
                 }
                 finally

@@ -9,7 +9,6 @@ namespace LeadsMonitor.Tests
 {
     public class ServiceTests
     {
-        private const string Naperville = "IL0221400";
         private readonly TextFileController textFileController = new TextFileController();
 
         [Fact]
@@ -20,18 +19,18 @@ namespace LeadsMonitor.Tests
             File.WriteAllText(file, "first");
             textFileController.writeTextFile("GOOD-KEY", "NAPERVILLE", file);
 
-            using (WebService service = new WebService(Naperville + " GOOD-KEY"))
+            using (WebService service = new WebService(TestSupport.Naperville + " GOOD-KEY"))
             {
                 ClientServiceController.startService();
                 try
                 {
-                    Assert.True(TestSupport.WaitUntil(() => service.Received(Naperville, "responses.txt.xml") == "first", 15));
-                    File.Delete(Path.Combine(service.ReceivedFolder, Naperville, "responses.txt.xml"));
-                    Assert.False(TestSupport.WaitUntil(() => service.Received(Naperville, "responses.txt.xml") != null, 4));
+                    Assert.True(TestSupport.WaitUntil(() => service.Received(TestSupport.Naperville, "responses.txt.xml") == "first", 15));
+                    File.Delete(Path.Combine(service.ReceivedFolder, TestSupport.Naperville, "responses.txt.xml"));
+                    Assert.False(TestSupport.WaitUntil(() => service.Received(TestSupport.Naperville, "responses.txt.xml") != null, 4));
 
                     File.WriteAllText(file, "second");
                     File.SetLastWriteTime(file, DateTime.Now.AddMinutes(1));
-                    Assert.True(TestSupport.WaitUntil(() => service.Received(Naperville, "responses.txt.xml") == "second", 15));
+                    Assert.True(TestSupport.WaitUntil(() => service.Received(TestSupport.Naperville, "responses.txt.xml") == "second", 15));
                 }
                 finally
                 {
@@ -39,7 +38,7 @@ namespace LeadsMonitor.Tests
                 }
                 File.WriteAllText(file, "third");
                 File.SetLastWriteTime(file, DateTime.Now.AddMinutes(2));
-                Assert.False(TestSupport.WaitUntil(() => service.Received(Naperville, "responses.txt.xml") == "third", 7));
+                Assert.False(TestSupport.WaitUntil(() => service.Received(TestSupport.Naperville, "responses.txt.xml") == "third", 7));
             }
         }
 
@@ -66,9 +65,9 @@ namespace LeadsMonitor.Tests
             File.WriteAllText(file, "DRIVER RESPONSE");
             textFileController.writeTextFile("GOOD-KEY", "NAPERVILLE", file);
 
-            using (WebService service = new WebService(Naperville + " GOOD-KEY"))
+            using (WebService service = new WebService(TestSupport.Naperville + " GOOD-KEY"))
             {
-                Func<bool> received = () => service.Received(Naperville, "responses.txt.xml") != null;
+                Func<bool> received = () => service.Received(TestSupport.Naperville, "responses.txt.xml") != null;
                 runProgram(service, ApplicationConstant.SERVICE_STOP, received, 12);
                 Assert.False(received());
                 runProgram(service, "", received, 30);

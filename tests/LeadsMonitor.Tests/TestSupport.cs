@@ -18,6 +18,10 @@ namespace LeadsMonitor.Tests
     /// </summary>
     static class TestSupport
     {
+        /// <summary>
+        /// NAPERVILLE's ORI, the agency the tests upload for.
+        /// </summary>
+        public const string Naperville = "IL0221400";
         public static readonly string ConfigFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ApplicationConstant.configFolder);
         public static readonly string EventLog = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "LeadsFileMonitor", "eventLogs.txt");
         public static readonly string ProgramVersion = typeof(LeadsMonitorForm).Assembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>().InformationalVersion;

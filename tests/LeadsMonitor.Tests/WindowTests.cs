@@ -12,7 +12,6 @@ namespace LeadsMonitor.Tests
 {
     public class WindowTests
     {
-        private const string Naperville = "IL0221400";
         private readonly TextFileController textFileController = new TextFileController();
 
         private static T control<T>(Form form, string name) where T : Control
@@ -89,7 +88,7 @@ namespace LeadsMonitor.Tests
             File.WriteAllText(Path.Combine(folder, "other.txt"), "NO RECORD");
             textFileController.writeTextFile("GOOD-KEY", "NAPERVILLE", folder);
 
-            using (WebService service = new WebService(Naperville + " GOOD-KEY"))
+            using (WebService service = new WebService(TestSupport.Naperville + " GOOD-KEY"))
             using (LeadsMonitorForm form = new LeadsMonitorForm())
             {
                 form.Show();
@@ -98,11 +97,11 @@ namespace LeadsMonitor.Tests
                     Assert.Equal("Stop Monitoring", control<Button>(form, "btnStart").Text);
                     Assert.False(control<TextBox>(form, "txtSecurityToken").Enabled);
 
-                    Assert.True(TestSupport.WaitUntil(() => service.Received(Naperville, "other.txt.info") != null && service.Received(Naperville, "driver.txt.info") != null && service.Received(Naperville, "vehicle.txt.info") != null, 20));
-                    Assert.Contains("fileType :DRIVER RESPONSE\n", service.Received(Naperville, "driver.txt.info"));
-                    Assert.Contains("fileType :VEHICLE RESPONSE\n", service.Received(Naperville, "vehicle.txt.info"));
-                    Assert.Contains("fileType :OTHER\n", service.Received(Naperville, "other.txt.info"));
-                    Assert.Equal("NO RECORD", service.Received(Naperville, "other.txt"));
+                    Assert.True(TestSupport.WaitUntil(() => service.Received(TestSupport.Naperville, "other.txt.info") != null && service.Received(TestSupport.Naperville, "driver.txt.info") != null && service.Received(TestSupport.Naperville, "vehicle.txt.info") != null, 20));
+                    Assert.Contains("fileType :DRIVER RESPONSE\n", service.Received(TestSupport.Naperville, "driver.txt.info"));
+                    Assert.Contains("fileType :VEHICLE RESPONSE\n", service.Received(TestSupport.Naperville, "vehicle.txt.info"));
+                    Assert.Contains("fileType :OTHER\n", service.Received(TestSupport.Naperville, "other.txt.info"));
+                    Assert.Equal("NO RECORD", service.Received(TestSupport.Naperville, "other.txt"));
                     Assert.Equal("UPLOADED", textFileController.readFieldsTextFile(ApplicationConstant.uploadedStatus, ApplicationConstant.fileUploadedDetails, false));
 
                     Label status = control<Label>(form, "LblStatus");
@@ -129,7 +128,7 @@ namespace LeadsMonitor.Tests
             File.WriteAllText(Path.Combine(folder, "driver.txt"), "DRIVER RESPONSE");
             textFileController.writeTextFile("WRONG-KEY", "NAPERVILLE", folder);
 
-            using (WebService service = new WebService(Naperville + " GOOD-KEY"))
+            using (WebService service = new WebService(TestSupport.Naperville + " GOOD-KEY"))
             using (LeadsMonitorForm form = new LeadsMonitorForm())
             {
                 form.Show();
@@ -137,7 +136,7 @@ namespace LeadsMonitor.Tests
                 {
                     Assert.Equal("Start Monitoring", control<Button>(form, "btnStart").Text);
                     Assert.True(control<TextBox>(form, "txtSecurityToken").Enabled);
-                    Assert.False(TestSupport.WaitUntil(() => service.Received(Naperville, "driver.txt") != null, 5));
+                    Assert.False(TestSupport.WaitUntil(() => service.Received(TestSupport.Naperville, "driver.txt") != null, 5));
                 }
                 finally
                 {
