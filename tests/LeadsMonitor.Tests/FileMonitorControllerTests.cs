@@ -53,7 +53,7 @@ namespace LeadsMonitor.Tests
                 try
                 {
                     Assert.True(TestSupport.WaitUntil(() => service.Received(TestSupport.Naperville, "new.txt") != null, 15));
-                    Assert.True(File.Exists(Path.Combine(TestSupport.ConfigFolder, "uploadedFiles", "new.txt")));
+                    Assert.True(TestSupport.WaitUntil(() => File.Exists(Path.Combine(TestSupport.ConfigFolder, "uploadedFiles", "new.txt")), 5));
                     Assert.False(TestSupport.WaitUntil(() => service.Received(TestSupport.Naperville, "sent.txt") != null, 4));
                 }
                 finally

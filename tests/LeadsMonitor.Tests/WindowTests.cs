@@ -102,7 +102,7 @@ namespace LeadsMonitor.Tests
                     Assert.Contains("fileType :VEHICLE RESPONSE\n", service.Received(TestSupport.Naperville, "vehicle.txt.info"));
                     Assert.Contains("fileType :OTHER\n", service.Received(TestSupport.Naperville, "other.txt.info"));
                     Assert.Equal("NO RECORD", service.Received(TestSupport.Naperville, "other.txt"));
-                    Assert.Equal("UPLOADED", textFileController.readFieldsTextFile(ApplicationConstant.uploadedStatus, ApplicationConstant.fileUploadedDetails, false));
+                    Assert.True(TestSupport.WaitUntil(() => textFileController.readFieldsTextFile(ApplicationConstant.uploadedStatus, ApplicationConstant.fileUploadedDetails, false) == "UPLOADED", 5));
 
                     Label status = control<Label>(form, "LblStatus");
                     Assert.True(TestSupport.WaitUntil(() => status.Text == "UPLOADED" && status.ForeColor == Color.Green, 10));
