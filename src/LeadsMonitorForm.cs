@@ -280,8 +280,8 @@ namespace LeadsMonitor
         {
             try
             {
-                // The monitor is built once, on the first start or stop, from the saved config
-                // file and not from the controls.
+                // A monitor is built on the first start and on each start after a stop, from the
+                // saved config file and not from the controls.
                 if (monitor == null)
                 {
                     monitor = new FileMonitorController(
@@ -329,6 +329,8 @@ namespace LeadsMonitor
                     );
                 }
                 monitor.setStopping();
+                // The next start builds a new monitor from the settings saved then.
+                monitor = null;
 
                 enableField();
 

@@ -56,8 +56,8 @@ namespace LeadsMonitor.Controller
                     scanThread = new Thread(Run);
                 }
 
-                // If the old thread is still alive it keeps running until it next checks the
-                // running flag.
+                // If the old thread is still alive it keeps running until it next wakes up and
+                // finds it has been replaced.
                 if (scanThread.ThreadState == System.Threading.ThreadState.Unstarted)
                 {
                     scanThread.Start();
@@ -77,8 +77,8 @@ namespace LeadsMonitor.Controller
         }
 
         /// <summary>
-        /// Runs only while the running flag is set; setRunning must be called before Start or the
-        /// loop exits after its first sleep.
+        /// Runs only while the running flag is set and this is the current scan thread; setRunning
+        /// must be called before Start or the loop exits after its first sleep.
         /// </summary>
         public void Run()
         {
@@ -90,7 +90,7 @@ namespace LeadsMonitor.Controller
                     // takes effect.
                     Thread.Sleep(3000);
                     {
-                        if (!running)
+                        if (!running || scanThread != Thread.CurrentThread)
                         {
                             return;
                         }

@@ -1,6 +1,10 @@
 using LeadsMonitor.Controller;
 using LeadsMonitor.FileController;
+using LeadsMonitor.Util;
+using System;
 using System.IO;
+using System.Text.RegularExpressions;
+using System.Threading;
 using Xunit;
 
 namespace LeadsMonitor.Tests
@@ -89,6 +93,30 @@ namespace LeadsMonitor.Tests
                     monitor.setStopping();
                 }
             }
+        }
+
+        [Fact]
+        public void AStartSoonAfterAStopLeavesOneThreadScanning()
+        {
+            TestSupport.ClearSavedState();
+            string folder = TestSupport.NewFolder();
+            File.WriteAllText(Path.Combine(folder, "driver.txt"), "DRIVER RESPONSE");
+            // Nothing listens there, so each scan logs one failed upload.
+            ApplicationConstant.webServiceURL = "http://127.0.0.1:1/eCitationAppAPI/";
+            FileMonitorController monitor = new FileMonitorController(folder, "GOOD-KEY", "NAPERVILLE");
+            monitor.setRunning();
+            monitor.Start();
+            Thread.Sleep(1500);
+            string restart = "restarted " + Guid.NewGuid();
+            UtilityFunctions.Log(restart);
+            monitor.setStopping();
+            monitor.setRunning();
+            monitor.Start();
+            Thread.Sleep(10000);
+            monitor.setStopping();
+            string log = TestSupport.ReadEventLog();
+            // Newest first: what stands before the mark was logged after the restart.
+            Assert.InRange(Regex.Matches(log.Substring(0, log.IndexOf(restart)), "Error while uploading the files").Count, 2, 4);
         }
     }
 }

@@ -112,6 +112,14 @@ namespace LeadsMonitor.Tests
                     form.Close();
                     Assert.False(form.IsDisposed);
                     Assert.True(((NotifyIcon)typeof(LeadsMonitorForm).GetField("notifyIcon", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Visible);
+
+                    // Stopped, given another folder and started again, it monitors that folder.
+                    string newFolder = TestSupport.NewFolder();
+                    typeof(LeadsMonitorForm).GetMethod("stopService", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+                    control<TextBox>(form, "txtDirectory").Text = newFolder;
+                    form.autoStart(null, EventArgs.Empty);
+                    File.WriteAllText(Path.Combine(newFolder, "later.txt"), "DRIVER RESPONSE");
+                    Assert.True(TestSupport.WaitUntil(() => service.Received(TestSupport.Naperville, "later.txt") != null, 15));
                 }
                 finally
                 {
