@@ -742,6 +742,7 @@ namespace LeadsMonitor
             itemOpen.Click += new EventHandler(this.NotifyIcon_DoubleClick);
             contextMenu.Items.Add(itemOpen);
             notifyIcon.ContextMenuStrip = contextMenu;
+            this.ResumeLayout(false);
 
             // tray icon, system tray end
         }

@@ -135,12 +135,11 @@ namespace LeadsMonitor.Controller
                                         string[] paths = new string[]
                                         {
                                             Path.Combine(folderToMonitor, Path.GetFileName(file)),
-                                            Path.Combine(Path.Combine(folderToMonitor,"uploadedFiles"), Path.GetFileName(file))
+                                            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ApplicationConstant.configFolder, "uploadedFiles", Path.GetFileName(file))
                                         };
-                                        // The task is not awaited; deletion runs a week later only
-                                        // if the process is still alive, and the second path
-                                        // points under the monitored folder rather than the
-                                        // uploadedFiles store used above.
+                                        // The task is not awaited; deletion of the file and its
+                                        // store copy runs a week later only if the process is
+                                        // still alive.
                                         var task = ScheduleFileRemoval(paths);
                                     }
                                     else
@@ -189,9 +188,9 @@ namespace LeadsMonitor.Controller
                 {
                     UtilityFunctions.Log("Error while read the " + Path.Combine(logsPath, "uploadedFiles") + " path : " + e.ToString());
                     MessageBox.Show("Access denied. Please provide the read and write access to " + Path.Combine(logsPath, "uploadedFiles"), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    // Without the store nothing is known to be sent, so nothing is sent this scan.
+                    return new string[0];
                 }
-                // If the listing failed, uploadedFiles is null and this throws; the catch then
-                // returns the unfiltered list, so files may be re-sent.
                 if (uploadedFiles.Length != 0)
                 {
                     foreach (string file in monitorFiles)

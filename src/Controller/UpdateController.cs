@@ -134,6 +134,7 @@ namespace LeadsMonitor.Controller
             {
                 UtilityFunctions.Log("Error while download the new version : " + ex.ToString());
                 Console.WriteLine(ex.ToString());
+                MessageBox.Show("Error while download the new version", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
 

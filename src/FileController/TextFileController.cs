@@ -124,8 +124,8 @@ namespace LeadsMonitor.FileController
             try
             {
                 if (!File.Exists(textFilePath))
+                using (StreamWriter fileWriter = File.CreateText(textFilePath))
                 {
-                    StreamWriter fileWriter = File.CreateText(textFilePath);
                     fileWriter.WriteLine(ApplicationConstant.deviceName + config.getDeviceName());
                     fileWriter.WriteLine(ApplicationConstant.systemType + config.getSystemType());
                     fileWriter.WriteLine(ApplicationConstant.osName + config.getOsName());
@@ -135,7 +135,6 @@ namespace LeadsMonitor.FileController
                     fileWriter.WriteLine(ApplicationConstant.osInstallDate + config.getOsInstallDate());
                     fileWriter.WriteLine(ApplicationConstant.deviceId + config.getDeviceId());
                     fileWriter.WriteLine(ApplicationConstant.processorName + config.getProcessorName());
-                    fileWriter.Close();
                 }
             }
             catch (Exception e)

@@ -20,14 +20,19 @@ namespace LeadsMonitor.Repository
         }
 
         /// <summary>
-        /// Returns rows received after the last uploaded row; any connection or query failure
-        /// yields the rows read so far, possibly none.
+        /// Returns rows received after the last uploaded row, oldest first, so that the last one
+        /// uploaded is the newest; any connection or query failure yields the rows read so far,
+        /// possibly none, and none when the last uploaded row's date cannot be read.
         /// </summary>
         public List<Record> readData()
         {
            string receivedId =  readDataRowById();
-            string query = "SELECT * FROM Query_Transactionresponse WHERE RECEIVED_DATE > @receivedDate";
+            string query = "SELECT * FROM Query_Transactionresponse WHERE RECEIVED_DATE > @receivedDate ORDER BY RECEIVED_DATE";
             List<Record> data = new List<Record>();
+            if (receivedId == null)
+            {
+                return data;
+            }
             using (SqlConnection connection = new SqlConnection(connectionString))
             {
                 try
@@ -73,8 +78,8 @@ namespace LeadsMonitor.Repository
         }
 
         /// <summary>
-        /// Looks up the saved transaction response ID and returns its received date, or an empty
-        /// string if none is found.
+        /// Looks up the saved transaction response ID and returns its received date, an empty
+        /// string if none is found, or null if the lookup or the date fails.
         /// </summary>
         public string readDataRowById()
         {
@@ -105,6 +110,7 @@ namespace LeadsMonitor.Repository
                                 {
                                     UtilityFunctions.Log(String.Format("Error while reading time of {0}: {1}", reader["RECEIVED_DATE"], e.ToString()));
                                     Console.WriteLine("Error: " + e.Message);
+                                    receivedDate = null;
                                 }
                             }
                         }
@@ -114,6 +120,7 @@ namespace LeadsMonitor.Repository
                 {
                     UtilityFunctions.Log("Error while connecting database of " + connectionString + ": " + e.ToString());
                     Console.WriteLine("Error: " + e.Message);
+                    receivedDate = null;
                 }
                 return receivedDate;
             }

@@ -37,10 +37,9 @@ namespace LeadsMonitor.Service
                 {
                     UtilityFunctions.Log("Error while read the " + Path.Combine(monitoringFolder, "uploadedFiles") + " path : " + e.ToString());
                     System.Windows.Forms.MessageBox.Show("Access denied. Please provide the read and write access to " + Path.Combine(monitoringFolder, "uploadedFiles"), "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
-
+                    // Without the store nothing is known to be sent, so nothing is sent this scan.
+                    return new List<Record>();
                 }
-                // If listing failed, filePaths is still null here; the exception is caught by the
-                // outer handler and the unfiltered copy is returned.
                 if (filePaths.Length > 0)
                 {
                     foreach (Record file in data)
@@ -74,7 +73,7 @@ namespace LeadsMonitor.Service
             moveFiles("uploadedFiles", file.getData());
             // The source path is rebuilt from the monitored folder and the file name; the second
             // path is the copy in uploadedFiles.
-            string[] filePaths = { Path.Combine(monitoringFolder, Path.GetFileName(file.getData())), Path.Combine(Path.Combine(monitoringFolder, "uploadedFiles"), Path.GetFileName(file.getData())) };
+            string[] filePaths = { Path.Combine(monitoringFolder, Path.GetFileName(file.getData())), Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ApplicationConstant.configFolder, "uploadedFiles", Path.GetFileName(file.getData())) };
             // The task is not awaited, so the removal runs only if the process stays alive for
             // seven days.
             Task task = ScheduleFileRemoval(filePaths);
