@@ -61,8 +61,8 @@ namespace LeadsMonitor
             if (string.Equals(checkUpdate, ApplicationConstant.UPDATE_AVAILABLE) ||
                 string.Equals(checkUpdate, ApplicationConstant.UPDATE_MANDOTORY))
             {
-                UpdateCheckerForm f2 = new UpdateCheckerForm(string.Equals(checkUpdate, ApplicationConstant.UPDATE_MANDOTORY));
-                Application.Run(f2);
+                UpdateCheckerForm updateCheckerForm = new UpdateCheckerForm(string.Equals(checkUpdate, ApplicationConstant.UPDATE_MANDOTORY));
+                Application.Run(updateCheckerForm);
             }
 
             // Load handlers run in the order they are added. autoStart needs the fields that
@@ -383,7 +383,7 @@ namespace LeadsMonitor
             {
                 // The call returns the response itself, so the UI thread waits here until the
                 // service answers or the call throws.
-                LeadsValidationResponse response = client.sendValidationAsync(leadsValidationRequest);
+                LeadsValidationResponse response = client.sendValidation(leadsValidationRequest);
                 return response;
             }
             catch
@@ -399,7 +399,7 @@ namespace LeadsMonitor
         /// </summary>
         public void reRender(object sender, EventArgs e)
         {
-            Thread demoThread = new Thread(new ThreadStart(delegate
+            Thread statusThread = new Thread(new ThreadStart(delegate
             {
                 while (true)
                 {
@@ -441,8 +441,8 @@ namespace LeadsMonitor
                 }                
             }));
 
-            demoThread.IsBackground = true;
-            demoThread.Start();
+            statusThread.IsBackground = true;
+            statusThread.Start();
         }
 
         /// <summary>
@@ -729,7 +729,7 @@ namespace LeadsMonitor
             notifyIcon = new NotifyIcon(this.components);
             this.SuspendLayout();
             // 
-            // notifyIcon1
+            // notifyIcon
             // 
             notifyIcon.Icon = new Icon(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "icon.ico"));
             notifyIcon.Text = "Leads File Monitor";

@@ -131,7 +131,7 @@ namespace LeadsMonitor.Controller
                                         UtilityFunctions.Log(Path.GetFileName(file) + " File upload to service successfully");
                                         // The copy in uploadedFiles is what marks the file as sent
                                         // for later scans.
-                                        moveFiles("uploadedFiles", file);
+                                        copyFile("uploadedFiles", file);
                                         string[] paths = new string[]
                                         {
                                             Path.Combine(folderToMonitor, Path.GetFileName(file)),
@@ -317,9 +317,9 @@ namespace LeadsMonitor.Controller
         }
 
         /// <summary>
-        /// Copies rather than moves; the source stays in the monitored folder.
+        /// The source stays in the monitored folder.
         /// </summary>
-        public void moveFiles(string folderName, string file)
+        public void copyFile(string folderName, string file)
         {
             string logsPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ApplicationConstant.configFolder);
             string targetPath = Path.Combine(logsPath, folderName);
@@ -361,13 +361,13 @@ namespace LeadsMonitor.Controller
             await Task.Delay(TimeSpan.FromDays(7));
 
             // Delete the file
-            fileRemovingShcedule(filePaths);
+            removeFiles(filePaths);
         }
 
         /// <summary>
         /// Each path is checked and deleted on its own, so one failure does not stop the rest.
         /// </summary>
-        private void fileRemovingShcedule(string[] filePaths) {
+        private void removeFiles(string[] filePaths) {
 
             
                 foreach (string filePath in filePaths)

@@ -27,34 +27,34 @@ namespace LeadsMonitor.Controller
                 if (newVersion != null)
                 {
 
-                    String[] v1 = currentVersion.Split('.');
-                    String[] v2 = newVersion.Split('.');
+                    String[] currentParts = currentVersion.Split('.');
+                    String[] newParts = newVersion.Split('.');
 
-                    if (Convert.ToInt32(v2[0]) > Convert.ToInt32(v1[0]))
+                    if (Convert.ToInt32(newParts[0]) > Convert.ToInt32(currentParts[0]))
                     {
                         return ApplicationConstant.UPDATE_MANDOTORY;
                     }
-                    else if (Convert.ToInt32(v2[0]) < Convert.ToInt32(v1[0]))
+                    else if (Convert.ToInt32(newParts[0]) < Convert.ToInt32(currentParts[0]))
                     {
                         return ApplicationConstant.UPDATE_NONE;
                     }
-                    else if (Convert.ToInt32(v2[1]) > Convert.ToInt32(v1[1]))
+                    else if (Convert.ToInt32(newParts[1]) > Convert.ToInt32(currentParts[1]))
                     {
                         return ApplicationConstant.UPDATE_MANDOTORY;
                     }
-                    else if (Convert.ToInt32(v2[1]) < Convert.ToInt32(v1[1]))
+                    else if (Convert.ToInt32(newParts[1]) < Convert.ToInt32(currentParts[1]))
                     {
                         return ApplicationConstant.UPDATE_NONE;
                     }
-                    else if (Convert.ToInt32(v2[2]) > Convert.ToInt32(v1[2]))
+                    else if (Convert.ToInt32(newParts[2]) > Convert.ToInt32(currentParts[2]))
                     {
                         return ApplicationConstant.UPDATE_AVAILABLE;
                     }
-                    else if (Convert.ToInt32(v2[2]) < Convert.ToInt32(v1[2]))
+                    else if (Convert.ToInt32(newParts[2]) < Convert.ToInt32(currentParts[2]))
                     {
                         return ApplicationConstant.UPDATE_NONE;
                     }
-                    else if (Convert.ToInt32(v2[3]) > Convert.ToInt32(v1[3]))
+                    else if (Convert.ToInt32(newParts[3]) > Convert.ToInt32(currentParts[3]))
                     {
                         return ApplicationConstant.UPDATE_AVAILABLE;
                     }
@@ -69,7 +69,7 @@ namespace LeadsMonitor.Controller
             }
         }
 
-        public void initScript()
+        public void downloadUpdate()
         {
             if (client == null)
             {
@@ -77,11 +77,11 @@ namespace LeadsMonitor.Controller
             }
             try
             {
-                string byteData = client.getExeFile();
-                if (byteData != null)
+                string exeBase64 = client.getExeFile();
+                if (exeBase64 != null)
                 {
                     
-                    byte[] exeData = Convert.FromBase64String(byteData);
+                    byte[] exeData = Convert.FromBase64String(exeBase64);
                     string savePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), @"Downloads\leadsMonitor.exe");
 
                     File.WriteAllBytes(savePath, exeData);
@@ -144,12 +144,12 @@ namespace LeadsMonitor.Controller
 
         public void update()
         {
-            initScript();
+            downloadUpdate();
         }
 
         private void Web_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
-            initScript();
+            downloadUpdate();
         }
 
     }

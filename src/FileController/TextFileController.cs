@@ -11,7 +11,7 @@ namespace LeadsMonitor.FileController
     /// </summary>
     internal class TextFileController
     {
-        public void writeTextFile(string securityToken, string agency, string filePath)
+        public void writeTextFile(string securityToken, string agency, string folderPath)
         {
             // Plain concatenation, not Path.Combine, so the appended constant must start with its
             // own separator.
@@ -22,7 +22,7 @@ namespace LeadsMonitor.FileController
                 StreamWriter fileWriter = File.CreateText(textFilePath);
                 fileWriter.WriteLine(ApplicationConstant.securityToken + securityToken);
                 fileWriter.WriteLine(ApplicationConstant.agency + agency);
-                fileWriter.WriteLine(ApplicationConstant.folderPath + filePath);
+                fileWriter.WriteLine(ApplicationConstant.folderPath + folderPath);
                 fileWriter.Close();
             }
             catch (Exception e)
@@ -42,19 +42,19 @@ namespace LeadsMonitor.FileController
             string output = "";
             try
             {
-                string[] directories = UtilityFunctions.readTextFile(textFilePath);
-                if(directories == null || directories.Length == 0)
+                string[] lines = UtilityFunctions.readTextFile(textFilePath);
+                if(lines == null || lines.Length == 0)
                 {
                     return null;
                 }
-                foreach (string directory in directories)
+                foreach (string line in lines)
                 {
                     // Substring match anywhere in the line, so a prefix that also occurs inside
                     // another line's value would match that line too.
-                    if (directory.Contains(val))
+                    if (line.Contains(val))
                     {
                         // Removes every occurrence of val in the line, not only the leading one.
-                        output = directory.Replace("\r", "").Replace(val, "");
+                        output = line.Replace("\r", "").Replace(val, "");
                     }
                 }
                 return output;

@@ -26,10 +26,10 @@ namespace LeadsMonitor.Repository
         /// </summary>
         public List<Record> readData()
         {
-           string receivedId =  readDataRowById();
+           string receivedDate =  readDataRowById();
             string query = "SELECT * FROM Query_Transactionresponse WHERE RECEIVED_DATE > @receivedDate ORDER BY RECEIVED_DATE";
             List<Record> data = new List<Record>();
-            if (receivedId == null)
+            if (receivedDate == null)
             {
                 return data;
             }
@@ -42,7 +42,7 @@ namespace LeadsMonitor.Repository
                     {
                         // The received date is passed as a string; when it is empty the comparison
                         // depends on how SQL Server converts it.
-                        command.Parameters.AddWithValue("@receivedDate", receivedId ?? "");
+                        command.Parameters.AddWithValue("@receivedDate", receivedDate ?? "");
                         using (SqlDataReader reader = command.ExecuteReader())
                         {
                             while (reader.Read())
@@ -83,7 +83,7 @@ namespace LeadsMonitor.Repository
         /// </summary>
         public string readDataRowById()
         {
-            string receivedId = textFileController.readFieldsTextFile(ApplicationConstant.readedDataId, ApplicationConstant.fileUploadedTempDetails, false);
+            string transactionResponseId = textFileController.readFieldsTextFile(ApplicationConstant.readedDataId, ApplicationConstant.fileUploadedTempDetails, false);
             string query = "SELECT * FROM Query_Transactionresponse WHERE TRANSACTION_RESPONSE_ID = @transactionResponseId";
             string receivedDate = "";
             using (SqlConnection connection = new SqlConnection(connectionString))
@@ -93,7 +93,7 @@ namespace LeadsMonitor.Repository
                     connection.Open();
                     using (SqlCommand command = new SqlCommand(query, connection))
                     {
-                        command.Parameters.AddWithValue("@transactionResponseId", receivedId ?? "");
+                        command.Parameters.AddWithValue("@transactionResponseId", transactionResponseId ?? "");
                         using (SqlDataReader reader = command.ExecuteReader())
                         {
                             while (reader.Read())
@@ -131,13 +131,13 @@ namespace LeadsMonitor.Repository
         /// </summary>
         public bool checkDBConnection()
         {
-            bool isCanConnect = false;
+            bool canConnect = false;
             using (SqlConnection connection = new SqlConnection(connectionString))
             {
                 try
                 {
                     connection.Open();
-                    isCanConnect = true;
+                    canConnect = true;
                 }
                 catch (Exception e)
                 {
@@ -145,7 +145,7 @@ namespace LeadsMonitor.Repository
                     Console.WriteLine("Error: " + e.Message);
                 }
 
-                return isCanConnect;
+                return canConnect;
             }
         }
     }

@@ -70,7 +70,7 @@ namespace LeadsMonitor.Service
         /// </summary>
         protected override void postAction(Record file, string monitoringFolder)
         {
-            moveFiles("uploadedFiles", file.getData());
+            copyFile("uploadedFiles", file.getData());
             // The source path is rebuilt from the monitored folder and the file name; the second
             // path is the copy in uploadedFiles.
             string[] filePaths = { Path.Combine(monitoringFolder, Path.GetFileName(file.getData())), Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ApplicationConstant.configFolder, "uploadedFiles", Path.GetFileName(file.getData())) };
@@ -117,10 +117,9 @@ namespace LeadsMonitor.Service
         }
 
         /// <summary>
-        /// Despite the name this copies; the source is left in place and later removed by the
-        /// scheduled deletion.
+        /// The source is left in place and later removed by the scheduled deletion.
         /// </summary>
-        public void moveFiles( string folderName, string file)
+        public void copyFile( string folderName, string file)
         {
             string monitoringFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ApplicationConstant.configFolder);
             string destinationFolder = Path.Combine(monitoringFolder, folderName);
@@ -162,13 +161,13 @@ namespace LeadsMonitor.Service
         private async Task ScheduleFileRemoval(string[] filePaths)
         {
             await Task.Delay(TimeSpan.FromDays(7));
-            fileRemovingShcedule(filePaths);
+            removeFiles(filePaths);
         }
 
         /// <summary>
         /// Each path is handled independently, so a failure on one does not stop the others.
         /// </summary>
-        private void fileRemovingShcedule(string[] filePaths)
+        private void removeFiles(string[] filePaths)
         {
             foreach (string filePath in filePaths)
             {

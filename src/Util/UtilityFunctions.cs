@@ -16,11 +16,11 @@ namespace LeadsMonitor.Util
         {
             for (int i = 0; i < ApplicationConstant.agencyList.Length; i++)
             {
-                KeyValuePair Key = ApplicationConstant.agencyList[i];
+                KeyValuePair entry = ApplicationConstant.agencyList[i];
                 // Exact, case-sensitive comparison, and the first match wins when names repeat.
-                if (agency == Key.getValue().ToString())
+                if (agency == entry.getValue().ToString())
                 {
-                    return Key.getKey();
+                    return entry.getKey();
                 }
             }
             return null;
@@ -39,13 +39,13 @@ namespace LeadsMonitor.Util
         /// Returns the file split on '\n', or null if it is missing or unreadable; lines may keep a
         /// trailing '\r' for CRLF files.
         /// </summary>
-        public static string[] readTextFile(string directory)
+        public static string[] readTextFile(string filePath)
         {
             try
             {
-                if (File.Exists(directory))
+                if (File.Exists(filePath))
                 {
-                    StreamReader fileReader = new StreamReader(directory);
+                    StreamReader fileReader = new StreamReader(filePath);
                     string text = fileReader.ReadToEnd();
                     fileReader.Close();
                     // A file ending in a newline yields a last empty element.
@@ -60,7 +60,7 @@ namespace LeadsMonitor.Util
             }
             catch(Exception e)
             {
-                Console.WriteLine("Error while reading the file: " + directory + " - " + e.ToString());
+                Console.WriteLine("Error while reading the file: " + filePath + " - " + e.ToString());
                 return null;
             }
         }
@@ -71,7 +71,7 @@ namespace LeadsMonitor.Util
         /// </summary>
         public static void Log(string message)
         {
-            string Logentry = "Log Entry: " + DateTime.Now.ToLongTimeString() + ", " + DateTime.Now.ToLongDateString() + ", " + message;
+            string logEntry = "Log Entry: " + DateTime.Now.ToLongTimeString() + ", " + DateTime.Now.ToLongDateString() + ", " + message;
             string data = "";
             string logsPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
             string folderPath = Path.Combine(logsPath, "LeadsFileMonitor");
@@ -92,7 +92,7 @@ namespace LeadsMonitor.Util
                 // CreateText truncates the file, so the old content read above must be held in
                 // memory before this point.
                 StreamWriter fileWriter = File.CreateText(Path.Combine(folderPath, "eventLogs.txt"));
-                fileWriter.WriteLine(Logentry);
+                fileWriter.WriteLine(logEntry);
                 fileWriter.WriteLine(data);
                 fileWriter.Close();
             }

@@ -113,9 +113,9 @@ namespace LeadsMonitor.WebServiceClient
         }
 
         /// <summary>
-        /// Despite the name this blocks until the answer arrives and returns null on any exception.
+        /// Blocks until the answer arrives and returns null on any exception.
         /// </summary>
-        public LeadsValidationResponse sendValidationAsync(LeadsValidationRequest request)
+        public LeadsValidationResponse sendValidation(LeadsValidationRequest request)
         {
             try
             {
