@@ -182,8 +182,7 @@ namespace LeadsMonitor
             DialogResult result = dialog.ShowDialog();
             if (result == DialogResult.OK)
             {
-                string selectedPath = dialog.SelectedPath;
-                txtDirectory.Text = selectedPath;
+                txtDirectory.Text = dialog.SelectedPath;
             }
         }
 
@@ -383,8 +382,7 @@ namespace LeadsMonitor
             {
                 // The call returns the response itself, so the UI thread waits here until the
                 // service answers or the call throws.
-                LeadsValidationResponse response = client.sendValidation(leadsValidationRequest);
-                return response;
+                return client.sendValidation(leadsValidationRequest);
             }
             catch
             {
@@ -529,7 +527,7 @@ namespace LeadsMonitor
                     serialNumber = os["SerialNumber"].ToString();
                     // InstallDate comes in WMI's DMTF date format. It is converted to local time
                     // and then formatted in the current culture.
-                    osInstallDate = ManagementDateTimeConverter.ToDateTime(os["InstallDate"].ToString()).ToString(); ;
+                    osInstallDate = ManagementDateTimeConverter.ToDateTime(os["InstallDate"].ToString()).ToString();
                 }
 
                 searcher = new ManagementObjectSearcher("SELECT * FROM Win32_ComputerSystemProduct");
@@ -548,8 +546,7 @@ namespace LeadsMonitor
                 ulong totalMemory = 0;
                 foreach (ManagementObject ram in searcher.Get())
                 {
-                    ulong dimm = Convert.ToUInt64(ram["Capacity"]);
-                    totalMemory += dimm;
+                    totalMemory += Convert.ToUInt64(ram["Capacity"]);
                 }
 
                 var totalMemoryInGB = totalMemory / (1024 * 1024 * 1024); // Convert bytes to GB
@@ -579,8 +576,6 @@ namespace LeadsMonitor
         /// </summary>
         private void InitializeComponent()
         {
-            TextFileController textFileController = new TextFileController();
-
             this.LblSecurityToken = new System.Windows.Forms.Label();
             this.LblAgency = new System.Windows.Forms.Label();
             this.LblDirectory = new System.Windows.Forms.Label();
@@ -717,7 +712,7 @@ namespace LeadsMonitor
             this.Controls.Add(this.LblUploadedDate);
             this.Controls.Add(this.LblStatus);
             this.Name = "LeadsMonitorForm";
-            this.Text = "Leads File Monitor " + Application.ProductVersion.ToString() + " " + ApplicationConstant.versionMod;
+            this.Text = "Leads File Monitor " + Application.ProductVersion + " " + ApplicationConstant.versionMod;
             this.Icon = new Icon(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "icon.ico"));
             this.ResumeLayout(false);
             this.PerformLayout();

@@ -64,7 +64,6 @@ namespace LeadsMonitor.Controller
                 }
                 else
                 {
-                    scanThread = null;
                     scanThread = new Thread(Run);
                     scanThread.Start();
                 }
@@ -335,20 +334,18 @@ namespace LeadsMonitor.Controller
                     MessageBox.Show("Access denied. Please provide the read and write access to " + targetPath, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
-            string oldFileName = Path.GetFileName(file);
-
-            string newFileName = Path.GetFileName(file);
-            string destFile = Path.Combine(targetPath,newFileName);
+            string fileName = Path.GetFileName(file);
+            string destFile = Path.Combine(targetPath, fileName);
             try
             {
                 // Copy without overwrite fails if the name is already in the store; the error is
                 // only logged.
                 File.Copy(file, destFile);
-                UtilityFunctions.Log("Moved " + oldFileName + " to " + destFile);
+                UtilityFunctions.Log("Moved " + fileName + " to " + destFile);
             }
             catch (Exception e)
             {
-                UtilityFunctions.Log("Error moving " + oldFileName + " to " + destFile + ": " + e.Message);
+                UtilityFunctions.Log("Error moving " + fileName + " to " + destFile + ": " + e.Message);
             }
 
         }

@@ -22,7 +22,7 @@ namespace LeadsMonitor.Controller
 
             try
             {
-                String currentVersion = Application.ProductVersion.ToString();
+                String currentVersion = Application.ProductVersion;
                 String newVersion = client.getVersion();
                 if (newVersion != null)
                 {

@@ -39,8 +39,7 @@ namespace LeadsMonitor.Service
             {
                 databaseMonitorRepository = new DatabaseMonitorRepository(dataSource);
             }
-            List<Record> data= databaseMonitorRepository.readData();
-            return data;
+            return databaseMonitorRepository.readData();
         }
         /// <summary>
         /// Record data is the DATA column text, so its UTF-8 bytes are encoded; a failure returns

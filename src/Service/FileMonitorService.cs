@@ -62,7 +62,7 @@ namespace LeadsMonitor.Service
         protected override void postAction(Record file, string monitoringFolder)
         {
             DateTime fileModifiedTime = File.GetLastWriteTime(file.getData());
-            textFileController.writeFileReadDetails(fileModifiedTime.ToString() != null ? fileModifiedTime.ToString()  : "" , ApplicationConstant.lastModified, ApplicationConstant.fileUploadedTimeDetails);
+            textFileController.writeFileReadDetails(fileModifiedTime.ToString(), ApplicationConstant.lastModified, ApplicationConstant.fileUploadedTimeDetails);
         }
 
         /// <summary>

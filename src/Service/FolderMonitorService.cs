@@ -138,20 +138,19 @@ namespace LeadsMonitor.Service
 
                 }
             }
-            string sourceFileName = Path.GetFileName(file);
-            string destinationFilename = Path.GetFileName(file);
-            string destinationPath = Path.Combine(destinationFolder, destinationFilename);
+            string fileName = Path.GetFileName(file);
+            string destinationPath = Path.Combine(destinationFolder, fileName);
 
             try
             {
                 // File.Copy without overwrite throws if the destination already exists; that
                 // failure is only logged.
                 File.Copy(file, destinationPath);
-                UtilityFunctions.Log("Moved " + sourceFileName + " to " + destinationPath);
+                UtilityFunctions.Log("Moved " + fileName + " to " + destinationPath);
             }
             catch (Exception ex)
             {
-                UtilityFunctions.Log("Error moving " + sourceFileName + " to " + destinationPath + ": " + ex.Message);
+                UtilityFunctions.Log("Error moving " + fileName + " to " + destinationPath + ": " + ex.Message);
             }
         }
 

@@ -18,7 +18,7 @@ namespace LeadsMonitor.Util
             {
                 KeyValuePair entry = ApplicationConstant.agencyList[i];
                 // Exact, case-sensitive comparison, and the first match wins when names repeat.
-                if (agency == entry.getValue().ToString())
+                if (agency == entry.getValue())
                 {
                     return entry.getKey();
                 }
@@ -49,8 +49,7 @@ namespace LeadsMonitor.Util
                     string text = fileReader.ReadToEnd();
                     fileReader.Close();
                     // A file ending in a newline yields a last empty element.
-                    string[] fileLine = text.Split('\n');
-                    return fileLine;
+                    return text.Split('\n');
                 }
                 else
                 {
@@ -73,7 +72,7 @@ namespace LeadsMonitor.Util
         {
             string logEntry = "Log Entry: " + DateTime.Now.ToLongTimeString() + ", " + DateTime.Now.ToLongDateString() + ", " + message;
             string data = "";
-            string logsPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
+            string logsPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
             string folderPath = Path.Combine(logsPath, "LeadsFileMonitor");
             try
             {
@@ -91,7 +90,7 @@ namespace LeadsMonitor.Util
                 }
                 // CreateText truncates the file, so the old content read above must be held in
                 // memory before this point.
-                StreamWriter fileWriter = File.CreateText(Path.Combine(folderPath, "eventLogs.txt"));
+                StreamWriter fileWriter = File.CreateText(filepath);
                 fileWriter.WriteLine(logEntry);
                 fileWriter.WriteLine(data);
                 fileWriter.Close();

@@ -63,8 +63,7 @@ namespace LeadsMonitor.WebServiceClient
                 // Non-2xx answers are logged and turned into null rather than thrown.
                 if (response.IsSuccessStatusCode)
                 {
-                    String requestString = response.Content.ReadAsStringAsync().Result;
-                    return requestString;
+                    return response.Content.ReadAsStringAsync().Result;
                 }
                 else
                 {
@@ -95,8 +94,7 @@ namespace LeadsMonitor.WebServiceClient
                 HttpResponseMessage response = client.GetAsync(serviceUrl).Result;
                 if (response.IsSuccessStatusCode)
                 {
-                    String requestString = response.Content.ReadAsStringAsync().Result;
-                    return requestString;
+                    return response.Content.ReadAsStringAsync().Result;
                 }
                 else
                 {
@@ -130,8 +128,7 @@ namespace LeadsMonitor.WebServiceClient
                 // not this JSON shape throws and yields null, and one that is gives a response
                 // carrying the server's code.
                 string responseContent = response.Content.ReadAsStringAsync().Result;
-                LeadsValidationResponse responseObject = JsonConvert.DeserializeObject<LeadsValidationResponse>(responseContent);
-                return responseObject;
+                return JsonConvert.DeserializeObject<LeadsValidationResponse>(responseContent);
             }
             catch (Exception e)
             {
