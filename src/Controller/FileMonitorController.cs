@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using System.IO;
 using System.Security.AccessControl;
-using Exception = System.Exception;
 using System.Management;
 using System.Threading.Tasks;
 
