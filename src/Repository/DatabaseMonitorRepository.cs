@@ -42,7 +42,7 @@ namespace LeadsMonitor.Repository
                     {
                         // The received date is passed as a string; when it is empty the comparison
                         // depends on how SQL Server converts it.
-                        command.Parameters.AddWithValue("@receivedDate", receivedDate ?? "");
+                        command.Parameters.AddWithValue("@receivedDate", receivedDate);
                         using (SqlDataReader reader = command.ExecuteReader())
                         {
                             while (reader.Read())
