@@ -7,18 +7,18 @@ namespace LeadsMonitor.Util
     class DeviceConfiguration
     {
         /// <summary>
-        /// These are private auto-properties, so they are reachable only through the get and set
-        /// methods below.
+        /// Public, so that Json.NET sends them under these names; the code sets and reads them
+        /// through the get and set methods below.
         /// </summary>
-        private string deviceId  {get; set; }
-        private string deviceName { get; set; }
-        private string osBuild { get; set; }
-        private string osInstallDate { get; set; }
-        private string osVersion { get; set; }
-        private string osName { get; set; }
-        private string processorName { get; set; }
-        private string productId { get; set; }
-        private string systemType { get; set; }
+        public string deviceId  {get; set; }
+        public string deviceName { get; set; }
+        public string osBuild { get; set; }
+        public string osInstallDate { get; set; }
+        public string osVersion { get; set; }
+        public string osName { get; set; }
+        public string processorName { get; set; }
+        public string productId { get; set; }
+        public string systemType { get; set; }
 
         /// <summary>
         /// Used by the monitor, which fills each field from the PC configuration file through the

@@ -1,5 +1,6 @@
 // Stand-in for the agency web service (eCitationAppAPI) that Leads File Monitor talks to. It serves
 // on 127.0.0.1 the four calls of LeadsWSClient: key validation, file import, version and exe.
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.IO;
@@ -86,7 +87,7 @@ namespace LeadsWebService
                 string file = Path.Combine(folder, Path.GetFileName((string)request["fileName"]));
                 Directory.CreateDirectory(folder);
                 File.WriteAllBytes(file, fileData);
-                File.WriteAllText(file + ".info", "fileType :" + request["fileType"] + "\nclientVersion :" + request["clientVersion"] + "\n");
+                File.WriteAllText(file + ".info", "fileType :" + request["fileType"] + "\nclientVersion :" + request["clientVersion"] + "\nadditionalInfo :" + request["additionalInfo"]?.ToString(Formatting.None) + "\n");
                 respond(context, HttpStatusCode.OK, "OK");
             }
             else if (route == "leadsmonitor/getversion" && version != "")

@@ -102,6 +102,8 @@ namespace LeadsMonitor.Tests
                     Assert.Contains("fileType :VEHICLE RESPONSE\n", service.Received(TestSupport.Naperville, "vehicle.txt.info"));
                     Assert.Contains("fileType :OTHER\n", service.Received(TestSupport.Naperville, "other.txt.info"));
                     Assert.Equal("NO RECORD", service.Received(TestSupport.Naperville, "other.txt"));
+                    string deviceName = textFileController.readFieldsTextFile(ApplicationConstant.deviceName, ApplicationConstant.pcConfiguration, false);
+                    Assert.Contains("\"deviceName\":\"" + deviceName + "\"", service.Received(TestSupport.Naperville, "driver.txt.info"));
                     Assert.True(TestSupport.WaitUntil(() => textFileController.readFieldsTextFile(ApplicationConstant.uploadedStatus, ApplicationConstant.fileUploadedDetails, false) == "UPLOADED", 5));
 
                     Label status = control<Label>(form, "LblStatus");
